@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class RepeatStateMachine : MonoBehaviour {
+
+	public enum AnimalsStates {
+		Idle,
+		PlayAction,
+		Stop
+	}
+
+	public AnimalsStates currentState;
+}

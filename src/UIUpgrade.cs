@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIUpgrade : MonoBehaviour {
+
+	public void Exit()
+	{
+		gameObject.SetActive(false);
+	}
+}
