@@ -56,13 +56,14 @@ public class SelectPlayer : MonoBehaviour {
 			}
 		}
 		
-		// Only one end button is hidden here, and the middle branch turns both back on. With a
-		// single dragon, index 0 is also the last, so the Next button keeps whatever state it
-		// already had.
+		// At either end the button past it is hidden and the one toward the other dragons shown,
+		// if there are others; the middle branch turns both on.
 		if(CurrentPlayer == 0){
 			PreviousButton.SetActive(false);
+			NextButton.SetActive(Dragons.Length > 1);
 		}else if(CurrentPlayer == Dragons.Length - 1){
 			NextButton.SetActive(false);
+			PreviousButton.SetActive(true);
 		}else{
 			if(!PreviousButton.activeSelf){
 				PreviousButton.SetActive(true);
@@ -109,7 +110,10 @@ public class SelectPlayer : MonoBehaviour {
 	public void ClickButton(){
 		string PlayerState = "CurrentPlayerState" + CurrentPlayer.ToString();
 		int State = PlayerPrefs.GetInt(PlayerState,0);
-		// Here dragon 0 is not forced to owned, so its saved state decides whether it is charged.
+		// Dragon 0 is always owned, as SetButtonState shows it.
+		if(CurrentPlayer == 0){
+			State = 1;
+		}
 		if(State == 0){
 			int Coins = GameData.GetCoins();
 			if(Coins>=500){

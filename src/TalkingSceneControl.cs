@@ -384,10 +384,7 @@ public class TalkingSceneControl : MonoBehaviour {
 				HideMoreApp();
 			}else if(ExitPanel.activeSelf)
 			{
-				// This path restores the time scale but, unlike CancelExit, it doesn't unmute or
-				// reset the repeat state.
-				ExitPanel.SetActive(false);
-				Time.timeScale = 1;
+				CancelExit();
 			}else
 			{
 				repeatSet.currentState = RepeatStateMachine.AnimalsStates.Stop;
