@@ -42,8 +42,11 @@ public class UIAdsCoins : MonoBehaviour {
 		// Detach first so this handler runs once per shown ad; left attached, each later show
 		// would add another grant.
 		MobileAdsManager.Instance.RewardAdClosed -= RewardedAdClosed;
-		GameData.SetCoins (20);
-		CoinText.text = GameData.GetCoins().ToString();
+		// Skipped or failed videos grant nothing here either.
+		if(MobileAdsManager.Instance.IsRewardFinished){
+			GameData.SetCoins (20);
+			CoinText.text = GameData.GetCoins().ToString();
+		}
 	}
 
 	public void Hide()
