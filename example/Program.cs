@@ -18,7 +18,11 @@ public static class Host
 		Run("talk");
 		string line;
 		while (!Quit && (line = Console.ReadLine()) != null) {
-			Run(line);
+			try {
+				Run(line);
+			} catch (Exception e) {
+				Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+			}
 		}
 	}
 
@@ -99,8 +103,6 @@ public static class Host
 				return;
 			}
 			Engine.Frame(FrameSeconds);
-		} catch (Exception e) {
-			Console.WriteLine("error: " + (e.InnerException ?? e).Message);
 		} finally {
 			RepeatStateMachine repeat = UnityEngine.Object.FindObjectOfType<RepeatStateMachine>();
 			if (repeat && repeat.currentState != repeatState && Engine.Trace != null) Engine.Trace.WriteLine("repeat state " + repeat.currentState);
