@@ -15,6 +15,7 @@ public static class Host
 	{
 		Engine.Trace = Console.Out;
 		Application.quitting += () => Quit = true;
+		GameData.CoinChanged += () => Console.WriteLine("coins " + GameData.GetCoins());
 		Run("talk");
 		string line;
 		while (!Quit && (line = Console.ReadLine()) != null) {
