@@ -36,13 +36,11 @@ namespace Area730.CrossPromo
 	public class CrossPromoController : MonoBehaviour
 	{
 		public static CrossPromoController Instance;
-		public bool PromoWindowShown;
 
 		void Awake() { Instance = this; }
 
 		public void ShowPromoWindow()
 		{
-			PromoWindowShown = true;
 			Engine.Log("promo window shown");
 		}
 	}

@@ -323,7 +323,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { Set(name, value, name + " = " + value); }
 		public void SetInteger(string name, int value) { Set(name, value, name + " = " + value); }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { tag = stateTag }; }
 	}
 
