@@ -53,7 +53,7 @@ public static class Host
 
 	public static void Run(string line)
 	{
-		string[] words = line.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+		string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		Func<int, float> number = i => float.Parse(words[i], CultureInfo.InvariantCulture);
 		try {
 			switch (words.Length == 0 ? "" : words[0]) {
@@ -77,7 +77,6 @@ public static class Host
 				Mouse(number(1), number(2), false);
 				return;
 			case "swipe":
-				words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 				Mouse(number(1), number(2), true);
 				Mouse(number(3), number(4), false);
 				return;
