@@ -131,5 +131,6 @@ public class SelectPlayer : MonoBehaviour {
 			PlayerPrefs.SetInt("CurrentPlayerType",CurrentPlayer);
 			PlayerRender.SetPlayerRender(CurrentPlayer);
 		}
+		SetButtonState();
 	}
 }

@@ -246,7 +246,7 @@ public class TalkingSceneControl : MonoBehaviour {
 	
 	public void CloseNoCoins()
 	{
-		GameData.UI_Panel_Show = false;
+		GameData.UI_Panel_Show = BuyDragonPanel.activeSelf;
 		NoCoinsPanel.SetActive(false);
 		// If the level changed while the panel was open, the level-up is played and the cached
 		// level is updated so it won't play twice.
@@ -260,7 +260,7 @@ public class TalkingSceneControl : MonoBehaviour {
 	
 	public void CloseNoCoinsTv()
 	{
-		GameData.UI_Panel_Show = false;
+		GameData.UI_Panel_Show = BuyDragonPanel.activeSelf;
 		NoCoinsPanelTv.SetActive(false);
 		if(CurrentLevel!=GameData.GetPlayerLevel(GameData.GetPlayerType())){
 			InputSet.LevelUp();
