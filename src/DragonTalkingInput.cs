@@ -242,7 +242,7 @@ public class DragonTalkingInput : MonoBehaviour {
 	public void WalkRunEnd()
 	{
 		PlayerAni.SetBool ("Trot", false);
-		transform.Rotate (Vector3.zero);
+		transform.DOLocalRotate (Vector3.zero, 0.2f, RotateMode.Fast).SetAutoKill (true);
 		AnimaIsPlay = false;
 	}
 
@@ -281,7 +281,7 @@ public class DragonTalkingInput : MonoBehaviour {
 	void OnFireOneEnd()
 	{
 		PlayFly (true);
-		transform.DOLocalRotate (new Vector3(0,transform.rotation.y,0), 0.1f, RotateMode.Fast).SetAutoKill (true);
+		transform.DOLocalRotate (new Vector3(0,transform.rotation.eulerAngles.y,0), 0.1f, RotateMode.Fast).SetAutoKill (true);
 		PlayerAni.SetBool ("FireCombow", true);
 		// The 1.5 s pause leaves time for the FireCombow animation before the descent path starts.
 		Invoke ("StartFireTwo", 1.5f);
@@ -310,7 +310,7 @@ public class DragonTalkingInput : MonoBehaviour {
 		PlayerAni.SetBool ("Trot", false);
 		PlayerAni.SetBool ("Fire", false);
 		PlayerAni.SetBool ("FlyDown", false);
-		transform.Rotate (Vector3.zero);
+		transform.DOLocalRotate (Vector3.zero, 0.2f, RotateMode.Fast).SetAutoKill (true);
 		AnimaIsPlay = false;
 	}
 
@@ -380,7 +380,7 @@ public class DragonTalkingInput : MonoBehaviour {
 	{
 		PlayerAni.SetBool ("Trot", false);
 		PlayerAni.SetBool ("Run", false);
-		transform.Rotate (Vector3.zero);
+		transform.DOLocalRotate (Vector3.zero, 0.2f, RotateMode.Fast).SetAutoKill (true);
 		AnimaIsPlay = false;
 	}
 

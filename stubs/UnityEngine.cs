@@ -274,6 +274,16 @@ namespace UnityEngine
 			return qy * qx * qz;
 		}
 
+		// The angles Euler takes back, each in 0..360 degrees.
+		public Vector3 eulerAngles {
+			get {
+				Func<double, float> degrees = r => (float)((r * 180 / Math.PI + 360) % 360);
+				return new Vector3(degrees(Math.Asin(Math.Max(-1, Math.Min(1, 2 * (w * x - y * z))))),
+					degrees(Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y))),
+					degrees(Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z))));
+			}
+		}
+
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
